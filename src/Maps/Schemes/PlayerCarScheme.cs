@@ -1,0 +1,22 @@
+using Cars;
+using Cars.Behaviours;
+using Cars.Skeletons;
+using Common.Ticks;
+using Common.Utils;
+using Gameplay;
+using UnityEngine;
+using Assets.Scripts.Utils;
+
+namespace Maps.Schemes
+{
+	public class PlayerCarScheme : Scheme
+	{
+		/// <summary>
+		/// Adds nothing beyond the base hook, which is itself empty.
+		/// </summary>
+		protected override void PrepareGameModeInstance(GameObject instance)
+		{
+			base.PrepareGameModeInstance(instance);
+		}
+	}
+}
