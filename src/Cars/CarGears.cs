@@ -22,7 +22,7 @@ namespace Cars
 
         private void FixedUpdate()
         {
-
+            this.ShiftGears();
         }
 
         /// <summary>

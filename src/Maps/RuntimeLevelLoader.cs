@@ -8,6 +8,7 @@ public class RuntimeLevelLoader : Singleton<RuntimeLevelLoader>
 {
 	public bool anyLevelLoaded { get; private set; }
 	GameObject loadedLevelGO;
+	public GameObject loadedLevel { get { return loadedLevelGO; } }
 	
 	public bool LoadCurrentLevel()
 	{

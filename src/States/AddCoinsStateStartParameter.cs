@@ -1,5 +1,3 @@
-using Assets.Scripts.Ads;
-using Assets.Scripts.Economy;
 using Common.Managers;
 using Common.Managers.States;
 using UnityEngine;

@@ -19,8 +19,9 @@ namespace States
 
             connector.onReturnButtonClicked = OnReturn;
 
-            // Whenever the key exists the mode is reset to WHEEL before the toggles are shown.
-            if (PlayerPrefs.HasKey("controlsSetted"))
+            // On the first visit, before the key is saved, the mode is reset to WHEEL before the
+            // toggles are shown.
+            if (!PlayerPrefs.HasKey("controlsSetted"))
             {
                 PlayerData.steeringMode = PlayerData.SteeringMode.WHEEL;
             }

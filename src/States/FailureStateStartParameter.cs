@@ -1,4 +1,3 @@
-using Common.Extensions;
 using Common.Managers;
 using Common.Managers.States;
 using Gameplay;

@@ -1,7 +1,5 @@
 using Cars;
-using Cars.Behaviours;
 using Cars.Skeletons;
-using Common.Ticks;
 using Common.Utils;
 using Gameplay;
 using UnityEngine;

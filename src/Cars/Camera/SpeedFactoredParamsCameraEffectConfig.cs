@@ -1,0 +1,7 @@
+namespace Cars.Camera
+{
+    [System.Serializable]
+    public class SpeedFactoredParamsCameraEffectConfig
+    {
+    }
+}

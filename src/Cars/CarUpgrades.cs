@@ -1,0 +1,6 @@
+namespace Cars
+{
+    public class CarUpgrades : CarMonoBehaviour
+    {
+    }
+}

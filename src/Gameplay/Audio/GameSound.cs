@@ -1,0 +1,8 @@
+namespace Gameplay.Audio
+{
+    public enum GameSound
+    {
+        CAR_ENGINE,
+        CITY_TRAFFIC
+    }
+}

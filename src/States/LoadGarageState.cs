@@ -1,0 +1,64 @@
+using Cars;
+using Common.Managers;
+using Common.Managers.States;
+using GameUI;
+using Maps;
+using Maps.Elements;
+using Maps.Schemes;
+using UnityEngine;
+
+namespace States
+{
+    /// <summary>
+    /// Loads the chosen level with the chosen player car, hands the car the driving controls and
+    /// shows the level's rules.
+    /// </summary>
+    public class LoadGarageState : ParkingsonUIState<LoadGarageStateConnector>
+    {
+        public override void StartState(StartParameter parameter)
+        {
+            base.StartState(parameter);
+
+            Manager.Get<LevelsManager>().StartedChoosenLevel();
+
+            var levelLoader = Singleton<RuntimeLevelLoader>.get;
+            levelLoader.DestroyPreviouslyLoadedLevel();
+            if (!levelLoader.LoadCurrentLevel())
+            {
+                Debug.LogWarning("Level " + Manager.Get<LevelsManager>().currentChoosedLevelNo + " has no prefab!");
+            }
+
+            var carGO = Manager.Get<PlayerCarsManager>().SpawnPlayerCar(0f);
+            var place = levelLoader.anyLevelLoaded ? levelLoader.loadedLevel.GetComponentInChildren<PlayerCarScheme>() : null;
+            if (place != null)
+            {
+                carGO.transform.position = place.transform.position;
+                carGO.transform.rotation = place.transform.rotation;
+                // The car belongs to the level, and goes when the next level replaces it.
+                carGO.transform.SetParent(levelLoader.loadedLevel.transform, true);
+            }
+
+            var playerInput = carGO.GetComponentInChildren<Car>().playerInput;
+            playerInput.goButton = connector.goButton;
+            playerInput.brakeButton = connector.brakeButton;
+            playerInput.steeringWheel.steeringWheelImage = connector.steeringWheelImage;
+            playerInput.steeringWheel.steeringWheelArea = connector.steeringWheelArea;
+            playerInput.steeringButtons.steeringButtonLeft = connector.steeringButtonLeft;
+            playerInput.steeringButtons.steeringButtonRight = connector.steeringButtonRight;
+            // The previous car's mechanism may still be on screen.
+            playerInput.steeringWheel.Hide();
+            playerInput.steeringButtons.Hide();
+            playerInput.PrepareSteeringMechanism();
+
+            Manager.Get<StateMachineManager>().PushState<DisplayRulesState>(new DisplayRulesStateStartParameter
+            {
+                hasMoreThanOneParkingPlace = Object.FindObjectsOfType<TargetPlaceController>().Length > 1
+            });
+        }
+
+        protected override void ShowTopBar()
+        {
+            MonoBehaviourSingleton<TopBarController>.get.Hide();
+        }
+    }
+}

@@ -1,0 +1,202 @@
+// Stand-in for the Unity engine: renderers, meshes, materials, lights, render settings (nothing is drawn).
+using System;
+using System.Collections.Generic;
+using UnityEngine.Rendering;
+
+namespace UnityEngine;
+
+public enum FogMode
+{
+    Linear = 1,
+    Exponential,
+    ExponentialSquared
+}
+
+public class Renderer : Component
+{
+    public bool enabled = true;
+    private Material[] m_Materials = new Material[0];
+    [NonSerialized] private bool instanced;
+    public ShadowCastingMode shadowCastingMode = ShadowCastingMode.On;
+    public bool receiveShadows = true;
+
+    public Material[] sharedMaterials
+    {
+        get => (Material[])m_Materials.Clone();
+        set
+        {
+            m_Materials = value == null ? new Material[0] : (Material[])value.Clone();
+            instanced = false;
+        }
+    }
+
+    public Material sharedMaterial
+    {
+        get => m_Materials.Length > 0 ? m_Materials[0] : null;
+        set => sharedMaterials = new[] { value };
+    }
+
+    // The first access replaces the shared materials with copies owned by this renderer.
+    public Material[] materials
+    {
+        get
+        {
+            for (int i = 0; i < m_Materials.Length && !instanced; i++)
+            {
+                if (m_Materials[i] != null)
+                    m_Materials[i] = new Material(m_Materials[i]) { name = m_Materials[i].name + " (Instance)" };
+            }
+            instanced = true;
+            return (Material[])m_Materials.Clone();
+        }
+    }
+
+    public Material material => materials.Length > 0 ? m_Materials[0] : null;
+
+    internal virtual Mesh BoundsMesh => GetComponent<MeshFilter>()?.sharedMesh;
+
+    // World AABB of the mesh bounds; zero size at the position when there is no mesh.
+    public Bounds bounds => BoundsMesh is Mesh m ? m.bounds.Transformed(transform.localToWorldMatrix) : new Bounds(transform.position, Vector3.zero);
+}
+
+public class MeshRenderer : Renderer
+{
+}
+
+public class SkinnedMeshRenderer : Renderer
+{
+    public Mesh sharedMesh;
+
+    internal override Mesh BoundsMesh => sharedMesh;
+}
+
+public class SpriteRenderer : Renderer
+{
+    public Sprite sprite;
+}
+
+public class MeshFilter : Component
+{
+    public Mesh sharedMesh;
+    [NonSerialized] private bool ownMesh;
+
+    // As in Unity, the first access makes a copy owned by this filter.
+    public Mesh mesh
+    {
+        get
+        {
+            if (!ownMesh)
+                sharedMesh = sharedMesh == null ? new Mesh() : Instantiate(sharedMesh);
+            ownMesh = true;
+            return sharedMesh;
+        }
+    }
+}
+
+public struct CombineInstance
+{
+    public Mesh mesh;
+    public Matrix4x4 transform;
+}
+
+public class Mesh : Object
+{
+    private Vector3[] m_Vertices = new Vector3[0];
+    private Bounds m_Bounds;
+    private bool m_Readable = true;
+
+    public Vector3[] vertices
+    {
+        get => (Vector3[])m_Vertices.Clone();
+        set => SetVertices((Vector3[])value.Clone());
+    }
+
+    public int vertexCount => m_Vertices.Length;
+
+    public Bounds bounds => m_Bounds;
+
+    public bool isReadable => m_Readable;
+
+    private void SetVertices(Vector3[] v)
+    {
+        m_Vertices = v;
+        m_Bounds = v.Length == 0 ? default : new Bounds(v[0], Vector3.zero);
+        foreach (var p in v)
+            m_Bounds.Encapsulate(p);
+    }
+
+    public void UploadMeshData(bool markNoLongerReadable) => m_Readable &= !markNoLongerReadable;
+
+    // The vertices of each instance, moved by its matrix when useMatrices (sub-meshes are not kept).
+    public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes, bool useMatrices)
+    {
+        var all = new List<Vector3>();
+        foreach (var ci in combine)
+        {
+            if (ci.mesh == null)
+                continue;
+            foreach (var v in ci.mesh.m_Vertices)
+                all.Add(useMatrices ? ci.transform.MultiplyPoint3x4(v) : v);
+        }
+        SetVertices(all.ToArray());
+    }
+}
+
+public class Material : Object
+{
+    public Color color = Color.white;
+    public Texture mainTexture;
+
+    public Material()
+    {
+    }
+
+    public Material(Material source)
+    {
+        name = source.name;
+        color = source.color;
+        mainTexture = source.mainTexture;
+    }
+}
+
+public class Texture : Object
+{
+}
+
+public class Texture2D : Texture
+{
+    public Texture2D(int width, int height)
+    {
+    }
+}
+
+public class Sprite : Object
+{
+}
+
+public class Light : Behaviour
+{
+    public Color color = Color.white;
+    public float intensity = 1f;
+}
+
+public class Animator : Behaviour
+{
+}
+
+public class Camera : Behaviour
+{
+}
+
+public static class RenderSettings
+{
+    public static Material skybox;
+    public static AmbientMode ambientMode;
+    public static Color ambientSkyColor;
+    public static float ambientIntensity = 1f;
+    public static bool fog;
+    public static FogMode fogMode = FogMode.ExponentialSquared;
+    public static Color fogColor;
+    public static float fogStartDistance;
+    public static float fogEndDistance = 300f;
+}
