@@ -91,6 +91,7 @@ namespace Example
             var music = managers.AddComponent<MusicManager>();
             music.musicSource = managers.AddComponent<AudioSource>();
             music.musicSource.loop = true;
+            music.musicSource.clip = AudioClip.Create("Music", 441000, 1, 44100, false);
             var stateMachine = managers.AddComponent<StateMachineManager>();
 
             var canvas = UI("Canvas", null).transform;

@@ -23,13 +23,14 @@ namespace States
 
             var levelLoader = Singleton<RuntimeLevelLoader>.get;
             levelLoader.DestroyPreviouslyLoadedLevel();
-            if (!levelLoader.LoadCurrentLevel())
+            bool levelLoaded = levelLoader.LoadCurrentLevel();
+            if (!levelLoaded)
             {
                 Debug.LogWarning("Level " + Manager.Get<LevelsManager>().currentChoosedLevelNo + " has no prefab!");
             }
 
             var carGO = Manager.Get<PlayerCarsManager>().SpawnPlayerCar(0f);
-            var place = levelLoader.anyLevelLoaded ? levelLoader.loadedLevel.GetComponentInChildren<PlayerCarScheme>() : null;
+            var place = levelLoaded ? levelLoader.loadedLevel.GetComponentInChildren<PlayerCarScheme>() : null;
             if (place != null)
             {
                 carGO.transform.position = place.transform.position;

@@ -216,9 +216,9 @@ public class TileOptimizer {
 				{
 					// Children are moved to the root with their world pose kept, so they survive
 					// the destroy. Matrices captured earlier are unaffected.
-					foreach (Transform child in entity.gameObject.transform)
+					while (entity.gameObject.transform.childCount > 0)
 					{
-						child.SetParent(rootTransform, true);
+						entity.gameObject.transform.GetChild(0).SetParent(rootTransform, true);
 					}
 					
 					entity.gameObject.ContextIndependendDestroy();
