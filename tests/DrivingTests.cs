@@ -3,16 +3,15 @@ using Cars;
 using Example;
 using UnityEngine;
 using Xunit;
-using static Gameplay.PlayerData;
 
 namespace Tests
 {
     public class DrivingTests : SceneTest
     {
-        private static Car Drive(SteeringMode mode = SteeringMode.WHEEL)
+        private static Car Drive(string steeringToggle = "Wheel")
         {
-            steeringMode = mode;
-            Play("tap Play", "tap LevelButton:1", "tap Return", "tap Start");
+            // The first rules screen opens the control settings, where the player picks the steering.
+            Play("tap Play", "tap LevelButton:1", "tap " + steeringToggle, "tap Return", "tap Start");
             return Object.FindObjectsOfType<Car>().Single(c => c.playerInput.enabled);
         }
 
@@ -70,7 +69,7 @@ namespace Tests
         [Fact]
         public void ButtonsRampSteeringToTheirSideAndBack()
         {
-            var car = Drive(SteeringMode.BUTTONS);
+            var car = Drive("Buttons");
             Assert.DoesNotContain("SteeringWheelArea", Program.Describe());
             var max = car.carConfig.maxSteerAngle;
             Play("hold SteerRight", "frames 19");
@@ -84,7 +83,7 @@ namespace Tests
         [Fact]
         public void GyroSteersByTheTilt()
         {
-            var car = Drive(SteeringMode.GYRO);
+            var car = Drive("Gyro");
             Assert.DoesNotContain("Steer", Program.Describe());
             Play("tilt -0.5");
             Assert.Equal(-car.carConfig.maxSteerAngle / 2f, car.wheels.steerAngle);

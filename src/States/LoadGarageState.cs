@@ -1,4 +1,5 @@
 using Cars;
+using Cars.PlayerInput;
 using Common.Managers;
 using Common.Managers.States;
 using GameUI;
@@ -15,6 +16,8 @@ namespace States
     /// </summary>
     public class LoadGarageState : ParkingsonUIState<LoadGarageStateConnector>
     {
+        private CarPlayerInput playerInput;
+
         public override void StartState(StartParameter parameter)
         {
             base.StartState(parameter);
@@ -39,7 +42,7 @@ namespace States
                 carGO.transform.SetParent(levelLoader.loadedLevel.transform, true);
             }
 
-            var playerInput = carGO.GetComponentInChildren<Car>().playerInput;
+            playerInput = carGO.GetComponentInChildren<Car>().playerInput;
             playerInput.goButton = connector.goButton;
             playerInput.brakeButton = connector.brakeButton;
             playerInput.steeringWheel.steeringWheelImage = connector.steeringWheelImage;
@@ -55,6 +58,13 @@ namespace States
             {
                 hasMoreThanOneParkingPlace = Object.FindObjectsOfType<TargetPlaceController>().Length > 1
             });
+        }
+
+        public override void ResumeState()
+        {
+            base.ResumeState();
+            // The steering mode may have changed in the control settings opened over the rules.
+            playerInput.PrepareSteeringMechanism();
         }
 
         protected override void ShowTopBar()
