@@ -63,7 +63,6 @@ public struct Vector3
     public static Vector3 Scale(Vector3 a, Vector3 b) => new(a.x * b.x, a.y * b.y, a.z * b.z);
     public static Vector3 Min(Vector3 a, Vector3 b) => new(MathF.Min(a.x, b.x), MathF.Min(a.y, b.y), MathF.Min(a.z, b.z));
     public static Vector3 Max(Vector3 a, Vector3 b) => new(MathF.Max(a.x, b.x), MathF.Max(a.y, b.y), MathF.Max(a.z, b.z));
-    public static Vector3 ProjectOnPlane(Vector3 v, Vector3 n) => Dot(n, n) < 1e-15f ? v : v - n * (Dot(v, n) / Dot(n, n));
 
     public static Vector3 operator +(Vector3 a, Vector3 b) => new(a.x + b.x, a.y + b.y, a.z + b.z);
     public static Vector3 operator -(Vector3 a, Vector3 b) => new(a.x - b.x, a.y - b.y, a.z - b.z);
@@ -175,12 +174,6 @@ public struct Matrix4x4
 
     public Vector3 MultiplyPoint3x4(Vector3 p) => Vector3.From(N.Vector3.Transform(p.Num, n));
 
-    public Vector3 MultiplyPoint(Vector3 p)
-    {
-        var v = N.Vector4.Transform(new N.Vector4(p.Num, 1f), n);
-        return new Vector3(v.X / v.W, v.Y / v.W, v.Z / v.W);
-    }
-
     // A singular matrix gives the zero matrix.
     public Matrix4x4 inverse => N.Matrix4x4.Invert(n, out var inv) ? new Matrix4x4 { n = inv } : default;
 }
@@ -252,20 +245,13 @@ public static class Mathf
     public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
     public static float Clamp01(float v) => Clamp(v, 0f, 1f);
     public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-    public static float InverseLerp(float a, float b, float v) => a != b ? Clamp01((v - a) / (b - a)) : 0f;
     public static float Repeat(float t, float length) => Clamp(t - MathF.Floor(t / length) * length, 0f, length);
     public static float DeltaAngle(float current, float target) => Repeat(target - current, 360f) is var d && d > 180f ? d - 360f : d;
     public static float LerpAngle(float a, float b, float t) => a + DeltaAngle(a, b) * Clamp01(t);
     public static int RoundToInt(float f) => (int)MathF.Round(f);
-    public static int FloorToInt(float f) => (int)MathF.Floor(f);
-    public static float Sign(float f) => f >= 0f ? 1f : -1f;
-    public static float Sin(float f) => MathF.Sin(f);
-    public static float Cos(float f) => MathF.Cos(f);
     public static float Tan(float f) => MathF.Tan(f);
     public static float Atan2(float y, float x) => MathF.Atan2(y, x);
     public static float Sqrt(float f) => MathF.Sqrt(f);
-    public static float Pow(float f, float p) => MathF.Pow(f, p);
-    public static bool Approximately(float a, float b) => Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), float.Epsilon * 8f);
 }
 
 // Seeded, with a fixed default seed, so runs repeat exactly.

@@ -22,7 +22,6 @@ public static class PlayerPrefs
     {
         public Dictionary<string, int> ints = new();
         public Dictionary<string, float> floats = new();
-        public Dictionary<string, string> strings = new();
     }
 
     private static readonly JsonSerializerOptions options = new() { IncludeFields = true };
@@ -38,23 +37,17 @@ public static class PlayerPrefs
     // Host hook (not Unity's): re-reads the file, as a restart does.
     public static void Reload() => store = Read();
 
-    public static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(Data, options));
+    private static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(Data, options));
 
-    public static bool HasKey(string key) => Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key) || Data.strings.ContainsKey(key);
+    public static bool HasKey(string key) => Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key);
 
     public static int GetInt(string key, int defaultValue = 0) => Data.ints.TryGetValue(key, out var v) ? v : defaultValue;
 
     public static float GetFloat(string key, float defaultValue = 0f) => Data.floats.TryGetValue(key, out var v) ? v : defaultValue;
 
-    public static string GetString(string key, string defaultValue = "") => Data.strings.TryGetValue(key, out var v) ? v : defaultValue;
-
     public static void SetInt(string key, int value) => Set(key, () => Data.ints[key] = value);
 
     public static void SetFloat(string key, float value) => Set(key, () => Data.floats[key] = value);
-
-    public static void SetString(string key, string value) => Set(key, () => Data.strings[key] = value);
-
-    public static void DeleteKey(string key) => Set(key, () => { });
 
     public static void DeleteAll()
     {
@@ -66,7 +59,6 @@ public static class PlayerPrefs
     {
         Data.ints.Remove(key);
         Data.floats.Remove(key);
-        Data.strings.Remove(key);
         set();
         Save();
     }
@@ -170,7 +162,6 @@ public static class Input
 
     public static Touch[] touches => touchList.ToArray();
 
-    public static int touchCount => touchList.Count;
 }
 
 // Advances only with the host's frames: 0.02 s each, with one fixed step each.

@@ -163,13 +163,6 @@ public class Texture : Object
 {
 }
 
-public class Texture2D : Texture
-{
-    public Texture2D(int width, int height)
-    {
-    }
-}
-
 public class Sprite : Object
 {
 }

@@ -68,7 +68,6 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction call) => calls.Add(call);
 
-        public void RemoveAllListeners() => calls.Clear();
 
         public void Invoke()
         {
@@ -84,7 +83,6 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction<T0> call) => calls.Add(call);
 
-        public void RemoveAllListeners() => calls.Clear();
 
         public void Invoke(T0 arg0)
         {
