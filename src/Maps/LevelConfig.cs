@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Common.Managers;
 using Maps.Schemes;
 
 namespace Maps {

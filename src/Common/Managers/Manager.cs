@@ -1,5 +1,3 @@
-using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace Common.Managers
@@ -10,8 +8,6 @@ namespace Common.Managers
     /// </summary>
     public class Manager : MonoBehaviour
     {
-        private static Dictionary<Type, Manager> foundManagers = new Dictionary<Type, Manager>();
-
         private bool initialized;
 
         public virtual void Init()
@@ -20,19 +16,13 @@ namespace Common.Managers
 
         public static T Get<T>() where T : Manager
         {
-            Manager manager;
-            // A destroyed manager compares equal to null, so a new scene's manager is found again.
-            if (!foundManagers.TryGetValue(typeof(T), out manager) || manager == null)
-            {
-                manager = FindObjectOfType<T>();
-                foundManagers[typeof(T)] = manager;
-            }
+            T manager = MonoBehaviourSingleton<T>.get;
             if (!manager.initialized)
             {
                 manager.initialized = true;
                 manager.Init();
             }
-            return (T)manager;
+            return manager;
         }
     }
 }
