@@ -16,9 +16,13 @@ namespace Tests
             return Object.FindObjectOfType<Car>();
         }
 
-        private static Car ParkedNPC()
+        private static Car ParkedNPC(params System.Type[] without)
         {
             var skeleton = Object.Instantiate(Manager.Get<PlayerCarsManager>().playerCarInfos[0].skeleton);
+            foreach (var type in without)
+            {
+                Object.DestroyImmediate(skeleton.gameObject.GetComponent(type));
+            }
             skeleton.visualisationPrefab = VisualisationsLoader.GetVisualisation("Pickup", VisualisationsLoader.Size.MEDIUM);
             skeleton.Prepare(new PrepareParkedNPCCar());
             Host.Frame();
@@ -50,6 +54,8 @@ namespace Tests
             Play("frames 5");
             Assert.True(car.wheels.enabled && car.playerInput.enabled && car.damages.enabled && car.gears.enabled && engine.isPlaying);
             car.damages.Explode();
+            car.Respawn();
+            Assert.Equal(500f, car.body.mass);
             car.RestoreHealth();
             car.damages.Explode();
             Assert.Equal(new[] { 3, 0 }, Destroyed());
@@ -106,6 +112,21 @@ namespace Tests
             Assert.Equal(new[] { 0, 0 }, Destroyed());
             Play("frames 4");
             Assert.Equal(new[] { 1, 0 }, Destroyed());
+        }
+
+        [Fact]
+        public void AnAICarWithoutPlayerInputOrCameraIsPreparedExplodesAndFallsIntoAHole()
+        {
+            var npc = ParkedNPC(typeof(Cars.PlayerInput.CarPlayerInput), typeof(Cars.Camera.CarCamera));
+            Assert.True(npc.simpleAIInput.enabled && !npc.isPlayer);
+
+            npc.damages.Explode();
+            Assert.False(npc.wheels.enabled || npc.damages.enabled || npc.gears.enabled || npc.GetComponent<AudioSource>().isPlaying);
+            npc.Respawn();
+            npc.EnteredHole();
+            Assert.Equal(LayerMask.NameToLayer("Car Falling Into Hole"), npc.mainRenderer.gameObject.layer);
+            Play("frames 78");
+            Assert.Equal(new[] { 0, 2 }, Destroyed());
         }
     }
 }

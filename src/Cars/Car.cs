@@ -44,6 +44,7 @@ namespace Cars
         private CarLights foundLights;
 
         private List<Transform> baseAndChildrenTransforms;
+        private float startMass;
 
         public bool isPlayer { get; private set; }
         public CarCommonConfig skeletonConfig
@@ -177,9 +178,10 @@ namespace Cars
         private void Start()
         {
             this.body.centerOfMass = this.skeletonConfig.centerOfMass;
-            // isPlayer is set only here, from whether player input was enabled at Start. Anything
-            // read before Start treats the car as an NPC.
-            this.isPlayer = playerInput.enabled;
+            this.startMass = this.body.mass;
+            // isPlayer is set only here, from whether player input was there and enabled at Start.
+            // Anything read before Start treats the car as an NPC.
+            this.isPlayer = playerInput != null && playerInput.enabled;
             if (this.isPlayer)
             {
                 this.SetLayer(LayerMask.NameToLayer("Player Car"));
@@ -205,11 +207,14 @@ namespace Cars
             this.wheels.brakeTorque = 0f;
             this.wheels.ApplyRandomRotationsToVisualisations();
             this.wheels.enabled = false;
-            this.playerInput.enabled = false;
+            if (this.playerInput != null)
+            {
+                this.playerInput.enabled = false;
+            }
             this.damages.enabled = false;
             this.gears.enabled = false;
-            // The car keeps 15% of its speed, so 20 m/s becomes 3 m/s. Each call halves the mass
-            // again.
+            // The car keeps 15% of its speed, so 20 m/s becomes 3 m/s. The mass is halved until
+            // Respawn.
             this.body.velocity *= 0.15f;
             this.body.mass /= 2f;
             if (this.isPlayer)
@@ -225,13 +230,18 @@ namespace Cars
         }
 
         /// <summary>
-        /// Re-enables what ExplodeEffect and EnteredHole disabled and rebuilds damage state. It
-        /// sets the player layer and turns driving lights on whether or not this is the player car.
+        /// Re-enables what ExplodeEffect and EnteredHole disabled, restores the mass of Start and
+        /// rebuilds damage state. It sets the player layer and turns driving lights on whether or
+        /// not this is the player car.
         /// </summary>
         public void Respawn()
         {
             this.wheels.enabled = true;
-            this.playerInput.enabled = true;
+            if (this.playerInput != null)
+            {
+                this.playerInput.enabled = true;
+            }
+            this.body.mass = this.startMass;
             this.damages.enabled = true;
             this.damages.ConstructDamagesInfo();
             this.gears.enabled = true;
@@ -263,7 +273,10 @@ namespace Cars
             this.wheels.motorTorque = 0f;
             this.wheels.brakeTorque = 0f;
             this.wheels.enabled = false;
-            this.playerInput.enabled = false;
+            if (this.playerInput != null)
+            {
+                this.playerInput.enabled = false;
+            }
             this.SetLayer(LayerMask.NameToLayer("Car Falling Into Hole"));
             StartCoroutine(WaitAndExplode());
         }

@@ -117,10 +117,13 @@ namespace Cars.Skeletons {
 
 			// Everything optional starts off, so each strategy enables only what it needs.
 			targetCar.slipEffects.enabled = false;
-			targetCar.playerInput.enabled = false;
-			targetCar.simpleAIInput.enabled = false;
+			if (targetCar.playerInput != null)
+				targetCar.playerInput.enabled = false;
+			if (targetCar.simpleAIInput != null)
+				targetCar.simpleAIInput.enabled = false;
 			targetCar.upgrades.enabled = false;
-			targetCar.carCamera.enabled = false;
+			if (targetCar.carCamera != null)
+				targetCar.carCamera.enabled = false;
 
 			foreach (var strategy in strategies) {
 				strategy.Prepare (targetCar);
