@@ -273,6 +273,7 @@ namespace Example
                 var spawner = Scheme<SpawnerScheme>(root, new GameObject("Spawner", typeof(CarSpawner)), new Vector3(8f, 0.6f, -15f));
                 spawner.dontRaycastToGround = true;
                 spawner.skeletonToSpawn = traffic.GetComponent<Skeleton>();
+                spawner.sizeToSpawn = VisualisationsLoader.Size.MEDIUM;
                 spawner.maxSpawns = 2;
                 spawner.delayMinMax = new MinMax { min = 1f, max = 2f };
             }

@@ -53,6 +53,8 @@ namespace Tests
         [Fact]
         public void NextLevelReplacesLastAndOneWithoutPrefabChangesNothing()
         {
+            Host.RegisterResource("Cars/Visualisations/SMALL/Hatchback", Resources.Load<GameObject>("Cars/Visualisations/MEDIUM/Hatchback"));
+            Resources.Load<GameObject>("Levels/Level2").GetComponentInChildren<SpawnerScheme>().sizeToSpawn = Cars.Skeletons.VisualisationsLoader.Size.SMALL;
             var old = Load(2);
             var places = old.GetComponentsInChildren<TargetPlaceController>();
             var level = Load(4);
@@ -61,7 +63,7 @@ namespace Tests
             Assert.Equal(weather.hasHalosAndLights, level.FindChildRecursively("Halo").gameObject.activeSelf);
             Host.Frame(400);
             Assert.True(old == null);
-            Assert.Equal(2, level.GetComponentInChildren<CarSpawner>().GetComponentsInChildren<Car>().Count(c => c.body.velocity.z > 9.9f));
+            Assert.Equal(2, level.GetComponentInChildren<CarSpawner>().GetComponentsInChildren<Car>().Count(c => c.body.velocity.z > 9.9f && c.transform.FindChild("Hatchback(Clone)")));
             var loader = Singleton<RuntimeLevelLoader>.get;
             Manager.Get<LevelsManager>().currentChoosedLevelNo = 5;
             Assert.False(loader.LoadCurrentLevel());
@@ -114,9 +116,21 @@ namespace Tests
             kept[2].AddComponent<BoxCollider>();
             kept[3].GetComponent<MeshFilter>().sharedMesh.UploadMeshData(true);
             var shed = Part("Shed", root, 8, wall);
+            var glass = new Material();
+            foreach (var window in new[] { Part("Window", root, 4, wall), Part("Window", root, 4, wall) })
+            {
+                window.GetComponent<Renderer>().sharedMaterials = new[] { wall, glass };
+                var mesh = window.GetComponent<MeshFilter>().sharedMesh;
+                mesh.subMeshCount = 2;
+                mesh.SetTriangles(new[] { 0, 1, 2 }, 0);
+                mesh.SetTriangles(new[] { 1, 2, 3 }, 1);
+            }
             new TileOptimizer(root.transform);
             Host.Frame();
-            Assert.Equal(new[] { 40000, 30008 }, root.GetComponentsInChildren<MeshFilter>().Where(f => f.name == "Combined Mesh").Select(f => f.sharedMesh.vertexCount));
+            var combined = root.GetComponentsInChildren<MeshFilter>().Where(f => f.name == "Combined Mesh").ToLookup(f => f.GetComponent<Renderer>().sharedMaterials.Length, f => f.sharedMesh);
+            Assert.Equal(new[] { 40000, 30008 }, combined[1].Select(m => m.vertexCount));
+            var windows = combined[2].Single();
+            Assert.Equal(new[] { new[] { 0, 1, 2, 4, 5, 6 }, new[] { 9, 10, 11, 13, 14, 15 } }, new[] { windows.GetTriangles(0), windows.GetTriangles(1) });
             Assert.True(root && !root.GetComponent<MeshFilter>() && !house && !shed);
             Assert.All(kept, go => Assert.True(go && go.transform.parent == root.transform));
         }
@@ -128,7 +142,7 @@ namespace Tests
             new GameObject().AddComponent<LoadMainSceneAdditively>().onLoaded = () => loaded++;
             var car = Part("Car", null, 8, new Material()).AddComponent<SetMainTextureOnStart>();
             car.mainTexture = new Texture();
-            Host.Frame(2);
+            Host.Frame(3);
             Assert.Equal((1, 2), (loaded, Object.FindObjectsOfType<GameStarter>().Length));
             Assert.Same(car.mainTexture, car.GetComponent<Renderer>().sharedMaterial.mainTexture);
         }

@@ -165,7 +165,7 @@ public class LevelsManager : Manager
 		{
 			var adLevelBlocks = Manager.Get<ModelManager>().DoesAdLevelsBlocksProgress();
 			Debug.Log("Ad level blocks progress: " + adLevelBlocks);
-			var choosedLevelIsntLast = currentChoosedLevelNo < levels.Count-1;
+			var choosedLevelIsntLast = currentChoosedLevelNo < levels.Count;
 			if ( ! adLevelBlocks)
 			{
 				if (choosedLevelIsntLast)
@@ -206,7 +206,7 @@ public class LevelsManager : Manager
 	/// </summary>
 	public void FakeSkipCurrentLevel()
 	{
-		var choosedLevelIsntLast = currentChoosedLevelNo < levels.Count-1;
+		var choosedLevelIsntLast = currentChoosedLevelNo < levels.Count;
 		if (choosedLevelIsntLast)
 		{
 			currentLevelsFinished++;

@@ -15,9 +15,12 @@ public class LoadMainSceneAdditively : MonoBehaviour {
 
 	void Update()
 	{
-		// After loading completes, onLoaded is invoked on every following frame, not just once.
+		// Once loading completes, onLoaded is invoked once and then let go.
 		if (loadOperation.isDone && onLoaded != null)
+		{
 			onLoaded();
+			onLoaded = null;
+		}
 	}
 }
 }

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: renderers, meshes, materials, lights, render settings (nothing is drawn).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine.Rendering;
 
 namespace UnityEngine;
@@ -96,6 +97,7 @@ public class MeshFilter : Component
 public struct CombineInstance
 {
     public Mesh mesh;
+    public int subMeshIndex;
     public Matrix4x4 transform;
 }
 
@@ -104,6 +106,7 @@ public class Mesh : Object
     private Vector3[] m_Vertices = new Vector3[0];
     private Bounds m_Bounds;
     private bool m_Readable = true;
+    private int[][] m_SubMeshes = { new int[0] };
 
     public Vector3[] vertices
     {
@@ -117,6 +120,21 @@ public class Mesh : Object
 
     public bool isReadable => m_Readable;
 
+    public int subMeshCount
+    {
+        get => m_SubMeshes.Length;
+        set
+        {
+            Array.Resize(ref m_SubMeshes, value);
+            for (int i = 0; i < value; i++)
+                m_SubMeshes[i] ??= new int[0];
+        }
+    }
+
+    public int[] GetTriangles(int submesh) => (int[])m_SubMeshes[submesh].Clone();
+
+    public void SetTriangles(int[] triangles, int submesh) => m_SubMeshes[submesh] = (int[])triangles.Clone();
+
     private void SetVertices(Vector3[] v)
     {
         m_Vertices = v;
@@ -127,18 +145,23 @@ public class Mesh : Object
 
     public void UploadMeshData(bool markNoLongerReadable) => m_Readable &= !markNoLongerReadable;
 
-    // The vertices of each instance, moved by its matrix when useMatrices (sub-meshes are not kept).
+    // All the vertices of each instance, moved by its matrix when useMatrices, and the triangles of its
+    // sub-mesh: one sub-mesh an instance, or all in one when mergeSubMeshes.
     public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes, bool useMatrices)
     {
         var all = new List<Vector3>();
+        var subMeshes = new List<int[]>();
         foreach (var ci in combine)
         {
             if (ci.mesh == null)
                 continue;
+            int offset = all.Count;
             foreach (var v in ci.mesh.m_Vertices)
                 all.Add(useMatrices ? ci.transform.MultiplyPoint3x4(v) : v);
+            subMeshes.Add(Array.ConvertAll(ci.mesh.m_SubMeshes[ci.subMeshIndex], i => i + offset));
         }
         SetVertices(all.ToArray());
+        m_SubMeshes = mergeSubMeshes || subMeshes.Count == 0 ? new[] { subMeshes.SelectMany(t => t).ToArray() } : subMeshes.ToArray();
     }
 }
 

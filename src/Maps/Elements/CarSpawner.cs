@@ -11,6 +11,7 @@ namespace Maps.Elements {
 public class CarSpawner : MonoBehaviour
 {
 	public Skeleton skeletonToSpawn;
+	public VisualisationsLoader.Size sizeToSpawn;
 	public MinMax velocityMinMax = new MinMax();
 	public MinMax delayMinMax = new MinMax();
 	public AnimationCurve steeringCurve = AnimationCurve.Linear(0f, 0f, 1f, 0f);
@@ -40,6 +41,8 @@ public class CarSpawner : MonoBehaviour
 		carGO.transform.rotation = transform.rotation;
 		// The cars belong to the level, and go when it goes.
 		carGO.transform.SetParent(transform, true);
+		// Each car looks like a random visualisation of sizeToSpawn.
+		carGO.GetComponent<Skeleton>().visualisationPrefab = VisualisationsLoader.GetRandomVisualisation(sizeToSpawn);
 		carGO.GetComponent<Skeleton>().Prepare(
 			new PrepareTrafficNPCCar(),
 			new PrepareDamagedCar(startingDamages)

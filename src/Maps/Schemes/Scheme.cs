@@ -76,11 +76,12 @@ public class Scheme : MonoBehaviour {
 			raycastPositionLayerMask.value,
 			QueryTriggerInteraction.Ignore
 		);
+		System.Array.Sort(hits, (a, b) => a.distance.CompareTo(b.distance));
 
 		foreach (var hit in hits)
 		{
-			// Hits on the instance's own hierarchy are skipped. The first other hit in the array
-			// sets the instance 0.01 above that point.
+			// Hits on the instance's own hierarchy are skipped. The nearest other hit sets the
+			// instance 0.01 above that point.
 			if (hit.transform.root != instanceTransform)
 			{
 				instanceTransform.position = hit.point + Vector3.up * 0.01f;

@@ -43,6 +43,7 @@ namespace Maps.Schemes
 			spawner.startStopped = startStopped;
 			spawner.startingDamages = startingDamages;
 			spawner.skeletonToSpawn = skeletonToSpawn;
+			spawner.sizeToSpawn = sizeToSpawn;
 
 			base.PrepareGameModeInstance(instance);
 		}

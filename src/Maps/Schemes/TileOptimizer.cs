@@ -164,33 +164,45 @@ public class TileOptimizer {
 				continue; // nie ma sensu laczyc - tylko jeden obiekt
 
 			var entities = new List<InterestingEntity>(entitiesByMaterial.Value);
+			var sharedMaterials = entitiesByMaterial.Key.GetSharedMaterialsArray();
 			var chunks = new List<List<InterestingEntity>>();
 			chunks.Add(new List<InterestingEntity>());
 			int verticesUsedUp = 0;
-			// Greedy chunking in list order. With meshes of 40000 and 30000 vertices, the total of
-			// 70000 reaches the limit, so the second mesh starts a new chunk counted at 30000.
+			// Greedy chunking in list order, each mesh counted once per material, as each submesh
+			// copies its vertices. With one material and meshes of 40000 and 30000 vertices, the
+			// total of 70000 reaches the limit, so the second mesh starts a new chunk counted at 30000.
 			while (entities.Count > 0)
 			{
 				var entity = entities[0];
 				entities.RemoveAt(0);
-				verticesUsedUp += entity.mesh.vertexCount;
+				verticesUsedUp += entity.mesh.vertexCount * sharedMaterials.Length;
 				if (verticesUsedUp >= MAX_VERTICES_PER_COMBINED_MESH)
 			{
 				chunks.Add(new List<InterestingEntity>());
-				verticesUsedUp = entity.mesh.vertexCount;
+				verticesUsedUp = entity.mesh.vertexCount * sharedMaterials.Length;
 			}
 				chunks[chunks.Count-1].Add(entity);
 			}
 
 			foreach (var entityChunk in chunks)
 			{
-				CombineInstance[] combines = new CombineInstance[entityChunk.Count];
-				for (int j = 0; j < entityChunk.Count; j++)
+				// Submesh i of every entity is merged into submesh i, drawn with material i. A material
+				// past an entity's last submesh draws that last submesh again, as its renderer did.
+				CombineInstance[] subMeshCombines = new CombineInstance[sharedMaterials.Length];
+				for (int i = 0; i < sharedMaterials.Length; i++)
 				{
-					var entity = entityChunk[j];
-					combines[j] = new CombineInstance();
-					combines[j].mesh = entity.mesh;
-					combines[j].transform = entity.transformMatrix;
+					CombineInstance[] combines = new CombineInstance[entityChunk.Count];
+					for (int j = 0; j < entityChunk.Count; j++)
+					{
+						var entity = entityChunk[j];
+						combines[j] = new CombineInstance();
+						combines[j].mesh = entity.mesh;
+						combines[j].subMeshIndex = Mathf.Min(i, entity.mesh.subMeshCount - 1);
+						combines[j].transform = entity.transformMatrix;
+					}
+					subMeshCombines[i].mesh = new Mesh();
+					// Applies each entity's captured matrix.
+					subMeshCombines[i].mesh.CombineMeshes(combines, true, true);
 				}
 
 				var combinedMeshGO = new GameObject("Combined Mesh");
@@ -199,13 +211,13 @@ public class TileOptimizer {
 				combinedMeshGO.transform.SetParent(rootTransform);
 				var combinedMeshFilter = combinedMeshGO.AddComponent<MeshFilter>();
 				var combinedMeshRenderer = combinedMeshGO.AddComponent<MeshRenderer>();
-				combinedMeshRenderer.sharedMaterials = entitiesByMaterial.Key.GetSharedMaterialsArray();
+				combinedMeshRenderer.sharedMaterials = sharedMaterials;
 				combinedMeshRenderer.shadowCastingMode = UnityEngine.Rendering.ShadowCastingMode.Off;
 				combinedMeshRenderer.receiveShadows = false;
 
 				var combinedMesh = new Mesh();
-				// Merges everything into one submesh and applies each entity's captured matrix.
-				combinedMesh.CombineMeshes(combines, true, true);
+				// One submesh a material, its vertices already in place.
+				combinedMesh.CombineMeshes(subMeshCombines, false, false);
 				combinedMeshFilter.sharedMesh = combinedMesh;
 				combinedMeshGO.isStatic = true;
 			}
@@ -225,10 +237,11 @@ public class TileOptimizer {
 				}
 				else
 				{
-					// The root object itself is kept; only its components are removed.
+					// The root object itself is kept; only its mesh filter and renderer are removed.
 					foreach (var comp in entity.gameObject.GetComponents<Component>())
 					{
-						comp.ContextIndependendDestroy();
+						if (comp is MeshFilter || comp is Renderer)
+							comp.ContextIndependendDestroy();
 					}
 				}
 			}
