@@ -48,6 +48,7 @@ namespace Tests
             Assert.True(city.isPlaying && city.loop && city.volume == 0.5f);
             Assert.InRange(city.time, 1f, city.clip.length - 1f);
             Assert.Equal(("City traffic", "Master"), (city.clip.name, city.outputAudioMixerGroup.name));
+            Assert.Equal(0.01f, Load(2).GetComponentInChildren<Car>().transform.position.y);
         }
 
         [Fact]

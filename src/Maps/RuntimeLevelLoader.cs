@@ -52,6 +52,9 @@ public class RuntimeLevelLoader : Singleton<RuntimeLevelLoader>
 			{
 				targetPlace.gameObject.SetActive(false);
 			}
+			// Destroy waits for the end of the frame; switched off now, the old level's colliders
+			// are out of the way of the next level's schemes.
+			loadedLevelGO.SetActive(false);
 		}
 	}
 

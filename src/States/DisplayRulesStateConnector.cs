@@ -52,7 +52,7 @@ namespace States
                 }
             });
 
-            // All rules start hidden so Fill only needs to switch on the ones that apply.
+            // All rules start hidden until Fill sets the ones of a level.
             ruleOnEmptyRules.SetActive(false);
             ruleOnEmptyRules2.SetActive(false);
             ruleParkOnTime.SetActive(false);
@@ -71,39 +71,31 @@ namespace States
         {
             bool oneOrMoreActiveRules = false;
 
+            // Each rule is set both ways, as the screen may still show an earlier level's rules.
+            ruleParkOnTime.SetActive(config.hasLimitedTime);
             if (config.hasLimitedTime)
             {
-                ruleParkOnTime.SetActive(true);
-
                 oneOrMoreActiveRules = true;
             }
 
+            ruleDontScratch.SetActive(config.scratchToDie);
             if (config.scratchToDie)
             {
-                ruleDontScratch.SetActive(true);
-
                 oneOrMoreActiveRules = true;
             }
 
+            ruleParkInAreas.SetActive(hasMoreThanOneParkingPlace);
             if (hasMoreThanOneParkingPlace)
             {
-                ruleParkInAreas.SetActive(true);
-
                 oneOrMoreActiveRules = true;
             }
 
             // With no timed, scratch or multi-area rule, both fallback texts are shown.
-            if(!oneOrMoreActiveRules)
-            {
-                ruleOnEmptyRules.SetActive(true);
-                ruleOnEmptyRules2.SetActive(true);
-            }
+            ruleOnEmptyRules.SetActive(!oneOrMoreActiveRules);
+            ruleOnEmptyRules2.SetActive(!oneOrMoreActiveRules);
 
-            if(!RankingsIdentifiers.RankingsEnabledForLevelNo(config.levelNo))
-            {
-                // Hides the parent container so the button's frame disappears with it.
-                rankingsButton.transform.parent.gameObject.SetActive(false);
-            }
+            // Shows or hides the parent container so the button's frame goes with it.
+            rankingsButton.transform.parent.gameObject.SetActive(RankingsIdentifiers.RankingsEnabledForLevelNo(config.levelNo));
         }
     }
 }
