@@ -84,6 +84,7 @@ namespace Tests
             Assert.Equal(Color.black, npc.lights.frontFlaresColor);
 
             npc.Respawn();
+            Assert.False(npc.playerInput.enabled);
             Assert.Equal(Color.white, npc.lights.frontFlaresColor);
             Assert.Equal(LayerMask.NameToLayer("Player Car"), npc.mainRenderer.gameObject.layer);
 
@@ -91,7 +92,7 @@ namespace Tests
             car.Despawn();
             npc.Despawn();
             Play("frames 1");
-            Assert.False(car.playerInput.enabled);
+            Assert.False(car.playerInput.enabled || car.wheels.motorTorque != 0f);
             Assert.True(npc == null && car != null);
         }
 
@@ -119,8 +120,11 @@ namespace Tests
         {
             var npc = ParkedNPC(typeof(Cars.PlayerInput.CarPlayerInput), typeof(Cars.Camera.CarCamera));
             Assert.True(npc.simpleAIInput.enabled && !npc.isPlayer);
+            npc.simpleAIInput.targetVelocity = 10f;
 
             npc.damages.Explode();
+            Play("frames 5");
+            Assert.Equal(0f, npc.wheels.motorTorque);
             Assert.False(npc.wheels.enabled || npc.damages.enabled || npc.gears.enabled || npc.GetComponent<AudioSource>().isPlaying);
             npc.Respawn();
             npc.EnteredHole();

@@ -230,14 +230,14 @@ namespace Cars
         }
 
         /// <summary>
-        /// Re-enables what ExplodeEffect and EnteredHole disabled, restores the mass of Start and
-        /// rebuilds damage state. It sets the player layer and turns driving lights on whether or
-        /// not this is the player car.
+        /// Re-enables what ExplodeEffect and EnteredHole disabled (player input on the player car
+        /// only), restores the mass of Start and rebuilds damage state. It sets the player layer
+        /// and turns driving lights on whether or not this is the player car.
         /// </summary>
         public void Respawn()
         {
             this.wheels.enabled = true;
-            if (this.playerInput != null)
+            if (this.playerInput != null && this.isPlayer)
             {
                 this.playerInput.enabled = true;
             }
@@ -293,6 +293,9 @@ namespace Cars
 
         public void Parked()
         {
+            // As in EnteredHole, the last torques would stay on the wheels once input is off.
+            this.wheels.motorTorque = 0f;
+            this.wheels.brakeTorque = 0f;
             this.playerInput.enabled = false;
         }
 

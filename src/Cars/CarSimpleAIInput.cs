@@ -26,6 +26,11 @@ namespace Cars
 
         private void Update()
         {
+            // Nothing drives the car while its wheels are off: exploded or falling into a hole.
+            if (!this.car.wheels.enabled)
+            {
+                return;
+            }
             this.PrepareToChangeValues();
             float forwardSpeed = Vector3.Dot(this.car.body.velocity, this.car.transform.forward);
             if (this.targetVelocity <= 0f)
