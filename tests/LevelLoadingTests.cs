@@ -16,13 +16,6 @@ namespace Tests
 {
     public class LevelLoadingTests : SceneTest
     {
-        private static Transform Load(int levelNo)
-        {
-            Manager.Get<LevelsManager>().currentChoosedLevelNo = levelNo;
-            Manager.Get<StateMachineManager>().SetState<LoadGarageState>();
-            return Singleton<RuntimeLevelLoader>.get.loadedLevel.transform;
-        }
-
         private static GameObject Part(string name, GameObject parent, int count, Material material)
         {
             var part = new GameObject(name) { isStatic = true };

@@ -3,7 +3,6 @@ using System.IO;
 using Common.Managers;
 using Example;
 using Gameplay;
-using Maps;
 using States;
 using UnityEngine;
 using UnityEngine.UI;
@@ -21,15 +20,6 @@ namespace Tests
             PlayerPrefs.Reload();
             MainScene.Load();
             Host.Frame();
-        }
-
-        /// <summary>
-        /// The next level in the same run, as LoadGarageState loads it over the last one.
-        /// </summary>
-        private static void LoadLevel(int levelNo)
-        {
-            Manager.Get<LevelsManager>().currentChoosedLevelNo = levelNo;
-            Manager.Get<StateMachineManager>().SetState<LoadGarageState>();
         }
 
         [Fact]
@@ -57,7 +47,7 @@ namespace Tests
             Play("tap Play", "tap LevelButton:4");
 
             Assert.Contains("Level \"4\"  ParkOnTime \"Park on time\"  DontScratch \"Don't scratch the car\"  ParkInAreas \"Park in every area\"  [Start]", Program.Describe());
-            LoadLevel(1);
+            Load(1);
             Assert.Contains("Level \"1\"  JustPark \"Just park the car\"  NoRules \"No special rules\"  [Start]", Program.Describe());
 
             Play("tap Start");
@@ -70,7 +60,7 @@ namespace Tests
             PlayerPrefs.SetInt("controlsSetted", 1);
             Restart(9);
             Play("tap Play", "tap LevelButton:1");
-            LoadLevel(5);
+            Load(5);
             var console = Console.Out;
             var log = new StringWriter();
             Console.SetOut(log);

@@ -1,4 +1,7 @@
+using Common.Managers;
 using Example;
+using Maps;
+using States;
 using UnityEngine;
 using Xunit;
 
@@ -16,6 +19,16 @@ namespace Tests
             PlayerPrefs.DeleteAll();
             MainScene.Load();
             Host.Frame();
+        }
+
+        /// <summary>
+        /// Loads a level as LoadGarageState does, over the one loaded before it.
+        /// </summary>
+        protected static Transform Load(int levelNo)
+        {
+            Manager.Get<LevelsManager>().currentChoosedLevelNo = levelNo;
+            Manager.Get<StateMachineManager>().SetState<LoadGarageState>();
+            return Singleton<RuntimeLevelLoader>.get.loadedLevel.transform;
         }
 
         /// <summary>

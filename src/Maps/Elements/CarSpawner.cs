@@ -41,9 +41,10 @@ public class CarSpawner : MonoBehaviour
 		carGO.transform.rotation = transform.rotation;
 		// The cars belong to the level, and go when it goes.
 		carGO.transform.SetParent(transform, true);
+		var skeleton = carGO.GetComponent<Skeleton>();
 		// Each car looks like a random visualisation of sizeToSpawn.
-		carGO.GetComponent<Skeleton>().visualisationPrefab = VisualisationsLoader.GetRandomVisualisation(sizeToSpawn);
-		carGO.GetComponent<Skeleton>().Prepare(
+		skeleton.visualisationPrefab = VisualisationsLoader.GetRandomVisualisation(sizeToSpawn);
+		skeleton.Prepare(
 			new PrepareTrafficNPCCar(),
 			new PrepareDamagedCar(startingDamages)
 		);
