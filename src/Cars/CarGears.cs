@@ -41,9 +41,9 @@ namespace Cars
             {
                 for (int i = this.currentGearIndex - 1; i >= 0; i--)
                 {
-                    bool isLowerThanSelectedMaxRPM = currentRPM > this.GetMinRPMFor(i);
+                    bool isHigherThanSelectedMinRPM = currentRPM > this.GetMinRPMFor(i);
                     bool isZeroGear = i == 0;
-                    if (isLowerThanSelectedMaxRPM || isZeroGear)
+                    if (isHigherThanSelectedMinRPM || isZeroGear)
                     {
                         this.currentGearIndex = i;
                         break;

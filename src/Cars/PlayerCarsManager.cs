@@ -67,7 +67,7 @@ namespace Cars {
 		private GameObject SpawnPlayerCar(int index, float startingDamages, bool playMode = true) {
 			PlayerCarInfo carInfo = playerCarInfos [index];
 
-			GameObject skeletonObject = (GameObject)GameObject.Instantiate(carInfo.skeleton.gameObject);
+			GameObject skeletonObject = GameObject.Instantiate(carInfo.skeleton.gameObject);
 			Skeletons.Skeleton skeleton = skeletonObject.GetComponent<Skeletons.Skeleton>();
 			skeleton.visualisationPrefab = Skeletons.VisualisationsLoader.GetVisualisation(carInfo.visualisationPrefabName, carInfo.visualisationSize);
 

@@ -154,7 +154,7 @@ namespace Cars.PlayerInput
 				angle -= 360;
 
 			// Maps the image angle to -1..1: 90 gives -0.5, and 270 becomes -90 and gives 0.5.
-			return -angle / (180f);
+			return -angle / 180f;
 		}
 	}
 }

@@ -52,7 +52,7 @@ namespace Cars.Skeletons {
 			targetCar.skeletonConfigScriptableObjectName = skeletonConfigObjectName;
 
 			{
-				GameObject meshInstance = (GameObject)Instantiate (visualisationPrefab);
+				GameObject meshInstance = Instantiate (visualisationPrefab);
 				meshInstance.transform.position = transform.position;
 				meshInstance.transform.rotation = transform.rotation;
 				meshRoot = meshInstance.transform;

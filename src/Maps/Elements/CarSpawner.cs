@@ -36,7 +36,7 @@ public class CarSpawner : MonoBehaviour
 
 	void SpawnCar()
 	{
-		var carGO = (GameObject)Instantiate(skeletonToSpawn.gameObject);
+		var carGO = Instantiate(skeletonToSpawn.gameObject);
 		carGO.transform.position = transform.position;
 		carGO.transform.rotation = transform.rotation;
 		// The cars belong to the level, and go when it goes.
