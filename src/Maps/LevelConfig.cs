@@ -58,7 +58,7 @@ public class LevelConfig
 		if (prefab == null)
 			return null;
 
-		var levelGO = (GameObject)Object.Instantiate(prefab);
+		var levelGO = Object.Instantiate(prefab);
 		var schemes = levelGO.GetComponentsInChildren<Scheme>();
 		var instances = new List<GameObject>();
 		foreach (var scheme in schemes)

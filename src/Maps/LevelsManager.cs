@@ -215,8 +215,7 @@ public class LevelsManager : Manager
 
 	public bool IsChoosenLevelSkippable()
 	{
-		var skipable = IsLevelUnfinished(currentChoosedLevelNo);
-		return skipable;
+		return IsLevelUnfinished(currentChoosedLevelNo);
 	}
 
 	string GetStarsKeyForLevel( int levelNo )
@@ -258,17 +257,14 @@ public class LevelsManager : Manager
 	int SkipsUsedToday()
 	{
 		var skipsKey = GetSkipsKeyForDay(GetToday());
-		int skips = PlayerPrefs.GetInt(skipsKey);
-		return skips;
+		return PlayerPrefs.GetInt(skipsKey);
 	}
 
 	int GetToday()
 	{
 		// The day number is counted from this fixed epoch. Moving the epoch changes every day key.
 		var since = new System.DateTime( 2015, 1, 1 );
-		long daysSince = 0;
-		daysSince = since.GetDaysSince();
-		return (int) daysSince;
+		return since.GetDaysSince();
 	}
 }
 }

@@ -109,16 +109,16 @@ namespace States
                             text.text = string.Empty;
                         }
 
-                        var adTranform = text.transform.parent.FindChild("AdIcon");
-                        if (adTranform != null)
+                        var adTransform = text.transform.parent.FindChild("AdIcon");
+                        if (adTransform != null)
                         {
                             if (!config.showAdLevel)
                             {
-                                adTranform.gameObject.SetActive(false);
+                                adTransform.gameObject.SetActive(false);
                             }
                             else
                             {
-                                adTranform.gameObject.SetActive(true);
+                                adTransform.gameObject.SetActive(true);
                             }
                         }
                     }

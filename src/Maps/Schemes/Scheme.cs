@@ -34,7 +34,7 @@ public class Scheme : MonoBehaviour {
 	/// <summary>
 	/// The default mask includes every layer except layer 31.
 	/// </summary>
-	public LayerMask raycastPositionLayerMask = (LayerMask)int.MaxValue;
+	public LayerMask raycastPositionLayerMask = int.MaxValue;
 
 	public GameObject PrepareGameModeGO()
 	{
@@ -46,7 +46,7 @@ public class Scheme : MonoBehaviour {
 
 	GameObject SpawnPrefabAndConfigureTransform()
 	{
-		GameObject instance = GameObject.Instantiate(prefab) as GameObject;
+		GameObject instance = GameObject.Instantiate(prefab);
 		instance.transform.position = transform.position;
 		// The scheme's rotation is added to the prefab's own rotation. Scale is multiplied per
 		// axis, so a prefab scale of 2 under a lossy scale of 0.5 gives 1.
