@@ -116,13 +116,6 @@ public static class JsonUtility
 {
     private static readonly JsonSerializerOptions options = new() { IncludeFields = true };
 
-    public static T FromJson<T>(string json)
-    {
-        var obj = Serializer.New(typeof(T));
-        FromJsonOverwrite(json, obj);
-        return (T)obj;
-    }
-
     public static void FromJsonOverwrite(string json, object objectToOverwrite)
     {
         using var doc = JsonDocument.Parse(json);

@@ -41,8 +41,6 @@ public class Object
 
     internal virtual void DestroyNow() => destroyed = true;
 
-    public static Object Instantiate(Object original) => Serializer.Instantiate(original);
-
     public static T Instantiate<T>(T original) where T : Object => (T)Serializer.Instantiate(original);
 
     // Components on active scene objects only.

@@ -23,7 +23,6 @@ public struct RaycastHit
 public class Collider : Component
 {
     public bool enabled = true;
-    public bool isTrigger;
 
     public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
 }
@@ -99,7 +98,6 @@ public class Rigidbody : Component
     public Vector3 velocity;
     public float mass = 1f;
     public Vector3 centerOfMass;
-    public bool isKinematic;
     [NonSerialized] private Vector3 force;
 
     // Accumulated until the next fixed step.
@@ -110,8 +108,6 @@ public class Rigidbody : Component
     {
         Vector3 f = force;
         force = Vector3.zero;
-        if (isKinematic)
-            return;
         var tr = transform;
         Vector3 fwd = tr.forward, up = tr.up, right = tr.right;
         var wheels = Array.FindAll(GetComponentsInChildren<WheelCollider>(), w => w.enabled);
@@ -173,7 +169,6 @@ public static class Physics
         foreach (var c in Host.components)
         {
             if (c is BoxCollider box && !box.destroyed && box.enabled && (layerMask & (1 << box.gameObject.layer)) != 0
-                && !(box.isTrigger && queryTriggerInteraction == QueryTriggerInteraction.Ignore)
                 && box.gameObject.activeInHierarchy && box.Raycast(origin, direction.normalized, maxDistance, out var hit))
                 hits.Add(hit);
         }

@@ -52,8 +52,6 @@ public class Renderer : Component
         }
     }
 
-    public Material material => materials.Length > 0 ? m_Materials[0] : null;
-
     internal virtual Mesh BoundsMesh => GetComponent<MeshFilter>()?.sharedMesh;
 
     // World AABB of the mesh bounds; zero size at the position when there is no mesh.
@@ -79,19 +77,6 @@ public class SpriteRenderer : Renderer
 public class MeshFilter : Component
 {
     public Mesh sharedMesh;
-    [NonSerialized] private bool ownMesh;
-
-    // As in Unity, the first access makes a copy owned by this filter.
-    public Mesh mesh
-    {
-        get
-        {
-            if (!ownMesh)
-                sharedMesh = sharedMesh == null ? new Mesh() : Instantiate(sharedMesh);
-            ownMesh = true;
-            return sharedMesh;
-        }
-    }
 }
 
 public struct CombineInstance

@@ -13,12 +13,6 @@ public class Transform : Component, IEnumerable
     [NonSerialized] private Transform m_Parent;
     internal readonly List<Transform> children = new();
 
-    public Vector3 localEulerAngles
-    {
-        get => localRotation.eulerAngles;
-        set => localRotation = Quaternion.Euler(value);
-    }
-
     public Vector3 position
     {
         get => m_Parent == null ? localPosition : m_Parent.TransformPoint(localPosition);
